@@ -46,6 +46,7 @@ public class LineWidthController : MonoBehaviour
     {
         radiusLength = radiusLengthTemp;
         m_runCourse = m_runCourseTemp;
+        width = widthTemp;
     }
 
     // Start is called before the first frame update
@@ -82,6 +83,7 @@ public class LineWidthController : MonoBehaviour
             {
                 if (child != null)
                 {
+                    DestroyImmediate(child.gameObject);
                 }
             }
         }
@@ -95,6 +97,7 @@ public class LineWidthController : MonoBehaviour
             {
                 if (child != null)
                 {
+                    DestroyImmediate(child.gameObject);
                 }
             }
 
