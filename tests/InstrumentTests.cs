@@ -130,5 +130,4 @@ public class InstrumentTests : SceneTest
         Assert.NotNull(GameObject.Find("EventSystem"));
         Assert.Equal("Level", SceneManager.GetSceneAt(0).name);
     }
-
 }
