@@ -24,6 +24,7 @@ public class CheckHitPole : MonoBehaviour
     void Update()
     {
         HitInterval();
+        CheckPolePos();
     }
 
     private void OnCollisionEnter(Collision collision)

@@ -4,7 +4,7 @@ public class PoleController : MonoBehaviour
 {
     void Start()
     {
-        
+        GenerateRandomPos();
     }
 
     void Update()

@@ -7,7 +7,7 @@ public class RandomDots : MonoBehaviour
 
     void Start()
     {
-
+        GenerateDots();
     }
 
     void Update()
