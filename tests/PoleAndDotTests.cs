@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.SceneUtils;
@@ -14,22 +13,6 @@ public class PoleAndDotTests : SceneTest
         box.AddComponent<Collider>();
         box.transform.position = position;
         return box;
-    }
-
-    static string Printed(Action run)
-    {
-        TextWriter console = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return printed.ToString();
     }
 
     GameObject m_alert;

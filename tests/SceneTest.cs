@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +28,22 @@ public abstract class SceneTest
     protected static T Add<T>(string name) where T : Component, new()
     {
         return new GameObject(name).AddComponent<T>();
+    }
+
+    protected static string Printed(Action run)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 
     protected static void AssertNear(Vector3 expected, Vector3 actual)
