@@ -152,7 +152,7 @@ public class PoleAndDotTests : SceneTest
     public void ClickPlacesTheTargetOnTheSurfaceSeenByTheMainCamera()
     {
         var camera = Add<Camera>("Main Camera");
-        camera.tag = "MainCamera";
+        camera.gameObject.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 10, 0);
         camera.transform.rotation = Quaternion.Euler(90, 0, 0);
         Box("Floor", new Vector3(0, -0.5f, 0), 0).transform.localScale = new Vector3(4, 1, 4);

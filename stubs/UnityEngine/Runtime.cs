@@ -65,8 +65,8 @@ namespace UnityEngine
                 bool inLayers = false;
                 foreach (string line in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.asset")))
                 {
-                    if (inLayers && !line.StartsWith("  - ")) break;
-                    if (inLayers) s_layers.Add(line.Substring(4).Trim());
+                    if (inLayers && !line.StartsWith("  -")) break;
+                    if (inLayers) s_layers.Add(line.Substring(3).Trim());
                     inLayers |= line.Trim() == "layers:";
                 }
             }
