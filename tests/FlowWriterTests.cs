@@ -1,5 +1,5 @@
-using System.Linq;
 using UnityEngine;
+using System.Linq;
 using Xunit;
 
 public class FlowWriterTests : SceneTest

@@ -1,6 +1,6 @@
+using UnityEngine;
 using System;
 using System.Linq;
-using UnityEngine;
 using UnityStandardAssets.SceneUtils;
 using Xunit;
 using Object = UnityEngine.Object;

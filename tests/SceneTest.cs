@@ -1,6 +1,6 @@
+using UnityEngine;
 using System;
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
