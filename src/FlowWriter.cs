@@ -450,9 +450,8 @@ public class FlowWriter : MonoBehaviour
             pos = lineL.GetPosition(i);
 
             // Loops while pos is between the two points (dot ≤ 0), placing a sphere every 1 unit
-            // and 1 unit above the line; coincident points give a zero direction and the loop
-            // never ends.
-            while(Vector3.Dot(lineL.GetPosition(i) - pos, lineL.GetPosition(i + 1) - pos) <= 0)
+            // and 1 unit above the line; coincident points give a zero direction and place none.
+            while(dir.magnitude > 0 && Vector3.Dot(lineL.GetPosition(i) - pos, lineL.GetPosition(i + 1) - pos) <= 0)
             {
                 Instantiate(sphereOriginal, pos + new Vector3(0, 1, 0), new Quaternion(0f, 0f, 0f, 0f), gameObject.transform);
                 pos += dir.normalized * amount;
@@ -466,7 +465,7 @@ public class FlowWriter : MonoBehaviour
 
             pos = lineR.GetPosition(i);
 
-            while (Vector3.Dot(lineR.GetPosition(i) - pos, lineR.GetPosition(i + 1) - pos) <= 0)
+            while (dir.magnitude > 0 && Vector3.Dot(lineR.GetPosition(i) - pos, lineR.GetPosition(i + 1) - pos) <= 0)
             {
                 Instantiate(sphereOriginal, pos + new Vector3(0, 1, 0), new Quaternion(0f, 0f, 0f, 0f), gameObject.transform);
                 pos += dir.normalized * amount;

@@ -123,7 +123,7 @@ public class LineWidthController : MonoBehaviour
                         else
                         {
                             obsPos = new Vector3(Mathf.Pow(-1, j + 1) * widthTemp / 4 - 300 * (i + 1) / 2, 0, 100 + obsInterval * j + 300 * (i + 1) / 2);
-                            obsRot.y = 90 + Mathf.Pow(-1, j + 1) * 90;
+                            obsRot = Quaternion.Euler(0, 90 + Mathf.Pow(-1, j + 1) * 90, 0);
                         }
                         var obj = Instantiate(obstacleObj, obsPos, obsRot, GameObject.Find("Obstacles").transform);
                         obj.tag = "Obstacle";
@@ -138,7 +138,7 @@ public class LineWidthController : MonoBehaviour
                 {
                     Vector3 obsPos = new Vector3(width / 4f * Mathf.Pow(-1, i), 0, obsInterval * (i + 1));
                     Quaternion obsRot = obstacleObj.transform.rotation;
-                    obsRot.y = 90 - Mathf.Pow(-1, i + 1) * 90;
+                    obsRot = Quaternion.Euler(0, 90 - Mathf.Pow(-1, i + 1) * 90, 0);
                     var obj = Instantiate(obstacleObj, obsPos, obsRot, GameObject.Find("Obstacles").transform);
                     obj.tag = "Obstacle";
                 }
@@ -188,6 +188,7 @@ public class LineWidthController : MonoBehaviour
 
             // 板の表示
             case RunCourse.OnlyPlane:
+                planeObj.GetComponent<Renderer>().enabled = true;
                 lineL.enabled = false;
                 lineR.enabled = false;
                 break;
@@ -358,9 +359,9 @@ public class LineWidthController : MonoBehaviour
                 {
                     case MoveType.Forward:
                         line_pos = new Vector3(-length * switchNum, 0, carPos.z);
-                        // switchNum < 3 stops the tracker after three full zigzags, so it stays on
-                        // the last straight for courses with more corners.
-                        if (carPos.z > length * (switchNum + 1) - radiusLength - width / 2 && switchNum < 3) moveType = MoveType.TurnLeft;
+                        // The course has (positionsCount - 1) / 2 left corners; after the last one the
+                        // tracker stays on the last straight.
+                        if (carPos.z > length * (switchNum + 1) - radiusLength - width / 2 && switchNum < (positionsCount - 1) / 2) moveType = MoveType.TurnLeft;
                         break;
                     case MoveType.TurnLeft:
                         // The lane centre runs half a width in from each edge, so the arc radius

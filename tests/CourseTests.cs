@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using Xunit;
 
 public class CourseTests : SceneTest
@@ -67,7 +68,7 @@ public class CourseTests : SceneTest
     }
 
     [Fact]
-    public void PracticalRunShowsItsObjectsAndOnlyPlaneHidesThem()
+    public void PracticalRunShowsItsObjectsAndOnlyPlaneShowsThePlaneAlone()
     {
         Course(LineWidthController.RunCourse.PracticalRun);
         Assert.True(m_practiceRun.activeSelf && m_guides.activeSelf && m_plane.GetComponent<Renderer>().enabled);
@@ -75,7 +76,8 @@ public class CourseTests : SceneTest
 
         Engine.Set(m_course, "m_runCourseTemp", LineWidthController.RunCourse.OnlyPlane);
         Engine.Step(0);
-        Assert.False(m_practiceRun.activeSelf || m_guides.activeSelf || m_plane.GetComponent<Renderer>().enabled);
+        Assert.False(m_practiceRun.activeSelf || m_guides.activeSelf);
+        Assert.True(m_plane.GetComponent<Renderer>().enabled);
         Assert.False(m_lineL.enabled || m_lineR.enabled);
     }
 
@@ -94,6 +96,7 @@ public class CourseTests : SceneTest
             Transform obstacle = m_obstacles.transform.GetChild(i);
             Assert.True(obstacle.CompareTag("Obstacle"));
             AssertNear(new Vector3(Width / 4 * (i % 2 == 0 ? 1 : -1), 0, 20 * (i + 1)), obstacle.position);
+            AssertNear(new Vector3(0, 0, i % 2 == 0 ? -1 : 1), obstacle.forward);
         }
 
         Engine.Set(m_course, "m_isAppearedObstacle", false);
@@ -113,6 +116,11 @@ public class CourseTests : SceneTest
         Engine.Step(0);
 
         Assert.Equal((LineWidthController.positionsCount / 2 + 1) * (int)(100 / 20f + 1), m_obstacles.transform.childCount);
+        // Obstacles face along their leg, alternately ahead and back: 3 legs of 6 run along z.
+        Vector3[] forwards = m_obstacles.transform.Cast<Transform>().Select(t => t.forward).ToArray();
+        Assert.Equal(9, forwards.Count(f => (f - new Vector3(0, 0, 1)).magnitude < 1e-3f));
+        Assert.Equal(9, forwards.Count(f => (f - new Vector3(0, 0, -1)).magnitude < 1e-3f));
+        Assert.Equal(18, forwards.Count(f => Mathf.Abs(Mathf.Abs(f.x) - 1) < 1e-3f));
     }
 
     [Fact]
@@ -151,6 +159,11 @@ public class CourseTests : SceneTest
             Assert.Equal(LineWidthController.MoveType.Forward, LineWidthController.moveType);
             Assert.Equal(1, LineWidthController.switchNum);
             AssertNear(new Vector3(-300, 0, 400), LineWidthController.LineMidPosition(new Vector3(-299, 0, 400)));
+
+            // Ten points make four zigzags: the fourth left corner still turns.
+            LineWidthController.switchNum = 3;
+            LineWidthController.LineMidPosition(new Vector3(-900, 0, 1190));
+            Assert.Equal(LineWidthController.MoveType.TurnLeft, LineWidthController.moveType);
 
             Engine.Clear();
             Course(LineWidthController.RunCourse.StraightRun);

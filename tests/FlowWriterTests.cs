@@ -124,9 +124,11 @@ public class FlowWriterTests : SceneTest
         var lineR = Add<LineRenderer>("LineR");
         lineL.transform.parent = roadLine.transform;
         lineR.transform.parent = roadLine.transform;
-        lineL.positionCount = 3;
-        lineL.SetPositions(new[] { new Vector3(-2, 0, 0), new Vector3(-2, 0, 3), new Vector3(-2, 0, 5) });
-        lineR.SetPositions(new[] { new Vector3(2, 0, 0), new Vector3(2, 0, 2) });
+        // A repeated point adds no dots of its own.
+        lineL.positionCount = 4;
+        lineL.SetPositions(new[] { new Vector3(-2, 0, 0), new Vector3(-2, 0, 3), new Vector3(-2, 0, 3), new Vector3(-2, 0, 5) });
+        lineR.positionCount = 3;
+        lineR.SetPositions(new[] { new Vector3(2, 0, 0), new Vector3(2, 0, 0), new Vector3(2, 0, 2) });
         var sphere = new GameObject("Sphere");
         var writer = Add<FlowWriter>("FlowWriter");
         Engine.Set(writer, "sphereOriginal", sphere);
