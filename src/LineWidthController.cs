@@ -109,9 +109,9 @@ public class LineWidthController : MonoBehaviour
                     // makes this count overflow.
                     for (int j = 0; j < (int)((100.0f) / obsInterval + 1); j++)
                     {
-                        Vector3 obsPos = new Vector3(0, 0, 0);
+                        Vector3 obsPos;
 
-                        Quaternion obsRot = obstacleObj.transform.rotation;
+                        Quaternion obsRot;
 
                         if (i % 2 == 0)
                         {
@@ -137,8 +137,7 @@ public class LineWidthController : MonoBehaviour
                 for (int i = 0; i < 12; i++)
                 {
                     Vector3 obsPos = new Vector3(width / 4f * Mathf.Pow(-1, i), 0, obsInterval * (i + 1));
-                    Quaternion obsRot = obstacleObj.transform.rotation;
-                    obsRot = Quaternion.Euler(0, 90 - Mathf.Pow(-1, i + 1) * 90, 0);
+                    Quaternion obsRot = Quaternion.Euler(0, 90 - Mathf.Pow(-1, i + 1) * 90, 0);
                     var obj = Instantiate(obstacleObj, obsPos, obsRot, GameObject.Find("Obstacles").transform);
                     obj.tag = "Obstacle";
                 }
@@ -152,7 +151,7 @@ public class LineWidthController : MonoBehaviour
     /// </summary>
     bool isChangeObstacle()
     {
-        bool result = m_isAppearedObstacle != m_bfIsAppearedObstacle ? true : false;
+        bool result = m_isAppearedObstacle != m_bfIsAppearedObstacle;
         m_bfIsAppearedObstacle = m_isAppearedObstacle;
         return result;
     }
